@@ -5,6 +5,7 @@ namespace DeltaRuneITAnstaller
         public string InstallPath { get; set; }
         public bool Backup { get; set; } = true;
         public bool CreateShortcut { get; set; } = true;
+        public string PatchUrl { get; set; } = "https://patch-host.example/DR_releases/latest.zip";
 
         public Installer()
         {
@@ -26,7 +27,7 @@ namespace DeltaRuneITAnstaller
                     rep.Value = e.ProgressPercentage;
                     progress.Report(rep);
                 };
-                await client.DownloadFileTaskAsync("https://patch-host.example/DR_releases/latest.zip", zipPath);
+                await client.DownloadFileTaskAsync(PatchUrl, zipPath);
             }
 
             rep.Value = 0;

@@ -1,0 +1,7 @@
+namespace DeltaRuneITAnstaller.Properties
+{
+    internal static class Resources
+    {
+        internal static System.Drawing.Icon Icon => new System.Drawing.Icon(typeof(Resources).Assembly.GetManifestResourceStream("DeltaruneITA.ico"));
+    }
+}
