@@ -2,13 +2,14 @@ namespace DeltaRuneITAnstaller
 {
     class FileUtils
     {
-        public static async System.Threading.Tasks.Task CopyDirectoryContents(string source, string dest)
+        public static async System.Threading.Tasks.Task CopyDirectoryContents(string source, string dest, bool overwrite = true)
         {
             foreach (var directory in System.IO.Directory.GetDirectories(source, "*", System.IO.SearchOption.AllDirectories))
                 System.IO.Directory.CreateDirectory(directory.Replace(source, dest));
 
             foreach (var file in System.IO.Directory.GetFiles(source, "*.*", System.IO.SearchOption.AllDirectories))
-                await CopyFileAsync(file, file.Replace(source, dest));
+                if (overwrite || !System.IO.File.Exists(file.Replace(source, dest)))
+                    await CopyFileAsync(file, file.Replace(source, dest));
         }
 
         public static async System.Threading.Tasks.Task CopyFileAsync(string source, string dest)

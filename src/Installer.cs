@@ -81,7 +81,7 @@ namespace DeltaRuneITAnstaller
         {
             var dir = System.IO.Path.Combine(InstallPath, dirname);
             System.IO.Directory.CreateDirectory(dir);
-            await FileUtils.CopyDirectoryContents(InstallPath, dir);
+            await FileUtils.CopyDirectoryContents(InstallPath, dir, overwrite: false);
             System.IO.Directory.Delete(System.IO.Path.Combine(dir, dirname), recursive: true);
             return dir;
         }

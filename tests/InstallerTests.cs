@@ -48,6 +48,18 @@ namespace DeltaRuneITAnstaller.Tests
         }
 
         [Fact]
+        public async System.Threading.Tasks.Task InstallAgainKeepsTheFirstBackup()
+        {
+            System.IO.File.WriteAllText(System.IO.Path.Combine(game, patchFile), "new");
+            System.IO.File.WriteAllText(System.IO.Path.Combine(System.IO.Directory.CreateDirectory(System.IO.Path.Combine(game, "Backup")).FullName, patchFile), "old");
+            var installer = new Installer { InstallPath = game, PatchUrl = Serve(Zip()), CreateShortcut = false };
+
+            await installer.Install(new Progress(reports));
+
+            Assert.Equal("old", System.IO.File.ReadAllText(System.IO.Path.Combine(game, "Backup", patchFile)));
+        }
+
+        [Fact]
         public async System.Threading.Tasks.Task InstallThrowsWhenDownloadFails()
         {
             var installer = new Installer { InstallPath = game, PatchUrl = Serve(null) };
